@@ -1,0 +1,69 @@
+using System.ComponentModel;
+using System.ServiceProcess;
+
+namespace Autorun
+{
+    /// <summary>
+    /// Implements the Engine Service object.  Start and stop requests are handed to the
+    /// singleton service manager.
+    /// </summary>
+    class EngineService : ServiceBase
+    {
+        /// <summary>
+        /// Container for designer-created components; disposed below only on the explicit Dispose
+        /// path.
+        /// </summary>
+        private System.ComponentModel.IContainer components;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        protected override void Dispose( bool disposing )
+        {
+            // Components are touched only when disposing is true, because during finalization they
+            // may already be collected.
+            if ( disposing && components != null )
+                components.Dispose();
+
+            // Do parent cleanup
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Setup any locals.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+
+            ServiceName = "EngineService";
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public EngineService()
+        {
+            // Setup native controls
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// On starting the service, pass it to the singleton SM to handle.
+        /// </summary>
+        protected override void OnStart(string[] args)
+        {
+            // The service keeps no start state of its own, so OnStart and OnStop must reach the
+            // same shared instance.
+            ServiceManagement.Instance.Start();
+        }
+
+        /// <summary>
+        /// On stopping the service, pass it to the singleton SM to handle.
+        /// </summary>
+        protected override void OnStop()
+        {
+            ServiceManagement.Instance.Stop();
+        }
+    }
+}
