@@ -94,13 +94,13 @@ namespace Autorun
                     var lvItem = myList.Items.Add(csSchedule.Caption, 0);
 
                     lvItem.Tag = csSchedule.Id;
-                    // Group indices follow the AddRange order in InitializeComponent: Disabled 0,
+                    // Group indices follow the AddRange order in InitializeComponent: Inactive 0,
                     // Startup 1, Shutdown 2, Daily 3, Weekly 4, Monthly 5. Reordering the groups
                     // there puts schedules under the wrong header. Any other ScheduleTypes value
                     // throws and stops the refresh partway.
                     switch (csSchedule.Types)
                     {
-                        case ScheduleTypes.Disabled:
+                        case ScheduleTypes.Inactive:
                             lvItem.Group = myList.Groups[0];
                             break;
                         case ScheduleTypes.Startup:

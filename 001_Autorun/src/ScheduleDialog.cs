@@ -80,13 +80,13 @@ namespace Autorun
                 case ScheduleTypes.Weekly:
                     // Each box is checked only when its flag bit is set in the stored weekday
                     // mask.
-                    chkMo.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Mon) == ScheduleWeekDays.Mon;
-                    chkTu.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Tue) == ScheduleWeekDays.Tue;
-                    chkWe.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Wed) == ScheduleWeekDays.Wed;
-                    chkTh.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Thu) == ScheduleWeekDays.Thu;
-                    chkFr.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Fri) == ScheduleWeekDays.Fri;
-                    chkSa.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Sat) == ScheduleWeekDays.Sat;
-                    chkSu.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Sun) == ScheduleWeekDays.Sun;
+                    chkMo.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Monday) == ScheduleWeekDays.Monday;
+                    chkTu.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Tuesday) == ScheduleWeekDays.Tuesday;
+                    chkWe.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Wednesday) == ScheduleWeekDays.Wednesday;
+                    chkTh.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Thursday) == ScheduleWeekDays.Thursday;
+                    chkFr.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Friday) == ScheduleWeekDays.Friday;
+                    chkSa.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Saturday) == ScheduleWeekDays.Saturday;
+                    chkSu.Checked = (_item.RunOnWeekDays & ScheduleWeekDays.Sunday) == ScheduleWeekDays.Sunday;
                     break;
 
                 case ScheduleTypes.Monthly:
@@ -323,13 +323,13 @@ namespace Autorun
             if (types == ScheduleTypes.Weekly)
             {
                 //  Fill weekdays
-                if (chkMo.Checked) weekDays |= ScheduleWeekDays.Mon;
-                if (chkTu.Checked) weekDays |= ScheduleWeekDays.Tue;
-                if (chkWe.Checked) weekDays |= ScheduleWeekDays.Wed;
-                if (chkTh.Checked) weekDays |= ScheduleWeekDays.Thu;
-                if (chkFr.Checked) weekDays |= ScheduleWeekDays.Fri;
-                if (chkSa.Checked) weekDays |= ScheduleWeekDays.Sat;
-                if (chkSu.Checked) weekDays |= ScheduleWeekDays.Sun;
+                if (chkMo.Checked) weekDays |= ScheduleWeekDays.Monday;
+                if (chkTu.Checked) weekDays |= ScheduleWeekDays.Tuesday;
+                if (chkWe.Checked) weekDays |= ScheduleWeekDays.Wednesday;
+                if (chkTh.Checked) weekDays |= ScheduleWeekDays.Thursday;
+                if (chkFr.Checked) weekDays |= ScheduleWeekDays.Friday;
+                if (chkSa.Checked) weekDays |= ScheduleWeekDays.Saturday;
+                if (chkSu.Checked) weekDays |= ScheduleWeekDays.Sunday;
             }
 
             ScheduleMonths months = ScheduleMonths.None;

@@ -34,17 +34,17 @@ namespace Samples
 
             // Each stage logs the value so a chained run can be told apart from a default run by
             // the logged value.
-            Notify(SeverityLevels.Diagnostic, string.Format("Pre-processing ({0} := {1})", CHAINED_PARAMETER, _chainedParameter) );
+            Notify(SeverityLevels.Verbose, string.Format("Pre-processing ({0} := {1})", CHAINED_PARAMETER, _chainedParameter) );
         }
 
         protected override void Process()
         {
-            Notify(SeverityLevels.Diagnostic, String.Format("Processing ({0} := {1})", CHAINED_PARAMETER, _chainedParameter) );
+            Notify(SeverityLevels.Verbose, String.Format("Processing ({0} := {1})", CHAINED_PARAMETER, _chainedParameter) );
         }
 
         protected override void PostProcess()
         {
-            Notify(SeverityLevels.Diagnostic, String.Format("Post-processing ({0} := {1})", CHAINED_PARAMETER, _chainedParameter));
+            Notify(SeverityLevels.Verbose, String.Format("Post-processing ({0} := {1})", CHAINED_PARAMETER, _chainedParameter));
         }
     }
 }

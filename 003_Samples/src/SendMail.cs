@@ -59,7 +59,7 @@ namespace Samples
             // Int32.Parse throws on a non-numeric Port; the default "25" always parses.
             mailPort = Int32.Parse(Parameters[PORT]);
 
-            Notify(SeverityLevels.Information, "PreProcess() terminated");
+            Notify(SeverityLevels.Info, "PreProcess() terminated");
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Samples
             // Notify below runs only after a successful send.
             smtpClient.Send(mailFrom.ToString(), mailTo.ToString(), mailSubject, mailBody);
 
-            Notify(SeverityLevels.Information, "Process() terminated");
+            Notify(SeverityLevels.Info, "Process() terminated");
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace Samples
             // Set the return result
             this.ExitCode = 0;
 
-            Notify(SeverityLevels.Information, "PostProcess() terminated");
+            Notify(SeverityLevels.Info, "PostProcess() terminated");
         }
         #endregion
     }

@@ -47,7 +47,7 @@ namespace Samples
 		/// </summary>
 		protected override void Process()
 		{
-			Notify(SeverityLevels.Diagnostic, String.Format("Running for {0} cycles (crash: {1})", myCycles, mShouldCrash));
+			Notify(SeverityLevels.Verbose, String.Format("Running for {0} cycles (crash: {1})", myCycles, mShouldCrash));
 			while( myCycles > 0 )
 			{
 				// Values 0..199 of 0..255 pick sleep, so about 78% of steps sleep and 22% burn
@@ -61,7 +61,7 @@ namespace Samples
 				// Both is never chosen here, so the default case is unreachable with this mapping.
 				RunModes    mode = processMode < 200 ? RunModes.ThreadSleep : RunModes.CPUConsume;
 				
-				Notify(SeverityLevels.Diagnostic, String.Format("Remains: {0}, Processing: {1}, Mode: {2}", myCycles, thisRun, mode) );
+				Notify(SeverityLevels.Verbose, String.Format("Remains: {0}, Processing: {1}, Mode: {2}", myCycles, thisRun, mode) );
 
 				switch( mode )
 				{
