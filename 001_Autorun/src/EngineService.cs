@@ -1,4 +1,8 @@
 using System.ComponentModel;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Http;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.ServiceProcess;
 
 namespace Autorun
@@ -49,10 +53,21 @@ namespace Autorun
         }
 
         /// <summary>
-        /// On starting the service, pass it to the singleton SM to handle.
+        /// Name under which ServerManagement is published to remote managers.
+        /// </summary>
+        internal const string ObjectUri = "ServerManagement";
+
+        /// <summary>
+        /// On starting the service, publish the server to remote managers on the configured
+        /// channel and port, then pass it to the singleton SM to handle.
         /// </summary>
         protected override void OnStart(string[] args)
         {
+            int port = ConfigurationManagement.Instance.RemotePort;
+            ChannelServices.RegisterChannel(ConfigurationManagement.Instance.RemoteChannel.ToUpper() == "HTTP"
+                ? (IChannel)new HttpChannel(port) : new TcpChannel(port), false);
+            RemotingServices.Marshal(ServerManagement.Instance, ObjectUri);
+
             // The service keeps no start state of its own, so OnStart and OnStop must reach the
             // same shared instance.
             ServiceManagement.Instance.Start();

@@ -1,0 +1,7 @@
+namespace Autorun
+{
+    /// <summary>
+    /// Raised before the current pane is replaced.
+    /// </summary>
+    public delegate void ChangePaneEventHandler(object sender, ChangePaneEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace Autorun
+{
+    /// <summary>
+    /// Raised when a server is chosen to connect to.
+    /// </summary>
+    public delegate void ConnectServerEventHandler(object sender, ConnectServerEventArgs e);
+}
