@@ -143,8 +143,11 @@ namespace Autorun
             }
 
             // finalise la derniere sequence
-            if (beginIndex == endIndex) res = res + beginIndex + ",";
-            else res = res + beginIndex + "-" + endIndex + ",";
+            if (beginIndex != 0)
+            {
+                if (beginIndex == endIndex) res = res + beginIndex + ",";
+                else res = res + beginIndex + "-" + endIndex + ",";
+            }
 
             // enleve le dernier separateur
             res = res.Remove(res.Length - 1);

@@ -37,9 +37,9 @@ namespace Autorun
 			resX = 1;
 			// Setting CPU Usage to 100% at launch.
 			rawData[(int)Counters.ProcessorUsage, 86400] = 100;
-			// Performance counter for CPU usage
+			// Performance counter for CPU usage; Mono names the "Process" instances by process id
 			myCPUCounter = new System.Diagnostics.PerformanceCounter("Process", "% Processor Time",
-				AppDomain.CurrentDomain.FriendlyName.Replace(".exe", ""));
+				Type.GetType("Mono.Runtime") != null ? Process.GetCurrentProcess().Id.ToString() : AppDomain.CurrentDomain.FriendlyName.Replace(".exe", ""));
 			processorCount = Environment.ProcessorCount;
 		}
 
