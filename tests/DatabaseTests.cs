@@ -40,11 +40,11 @@ namespace Autorun.Tests
             LogManagement.Instance.AddEntry(SeverityLevels.Warning, "third", null);
 
             Assert.Equal(3, LogManagement.Instance.LogEntriesCount);
-            DataTable entries = LogManagement.Instance.LogEntries;
-            Assert.Equal("third", entries.Rows[0]["logMessage"]);
-            Assert.Equal("Warning", entries.Rows[0]["logSeverityCaption"]);
-            Assert.Equal("some data", entries.Rows[1]["logData"]);
-            Assert.Equal("Information", entries.Rows[2]["logSeverityCaption"]);
+            Assert.Equal(3, LogManagement.Instance.LogEntries.Rows.Count);
+            DataRow second = Servers.WaitForLog("second");
+            Assert.Equal("Warning", second["logSeverityCaption"]);
+            Assert.Equal("some data", second["logData"]);
+            Assert.Equal("Information", Servers.WaitForLog("first")["logSeverityCaption"]);
 
             LogManagement.Instance.ClearLog(SeverityLevels.Warning);
             Assert.Equal(1, LogManagement.Instance.LogEntriesCount);

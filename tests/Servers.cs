@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Specialized;
 using System.Configuration;
+using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
@@ -78,10 +81,73 @@ namespace Autorun.Tests
             }
         }
 
-        /// <summary>Empties the tables that the tests fill.</summary>
+        /// <summary>Empties the tables that the tests fill, and the engine's plan.</summary>
         public static void Clear()
         {
             Sql("DELETE FROM tblLog; DELETE FROM tblSchedule; DELETE FROM tblConfig; DELETE FROM tblTask");
+            ScheduleManagement.Instance.ResetPlanning();
+        }
+
+        /// <summary>Registers a task class of samples.dll, as the Tasks pane's New does.</summary>
+        public static TaskConfigurationItem AddTask(string className)
+        {
+            return TaskConfigurationCollection.Instance.Add(className, "samples.dll", Path.Combine(Folder, "samples.dll"), className);
+        }
+
+        /// <summary>Sets a task's parameters, as the task dialog does.</summary>
+        public static void SetParameters(int taskId, params string[] keysAndValues)
+        {
+            TaskConfigurationItem task = TaskConfigurationCollection.Instance.GetTaskInformation(taskId);
+            StringDictionary parameters = new StringDictionary();
+            foreach (DictionaryEntry entry in task.Parameters)
+                parameters.Add((string)entry.Key, (string)entry.Value);
+            for (int i = 0; i < keysAndValues.Length; i += 2)
+                parameters[keysAndValues[i]] = keysAndValues[i + 1];
+            task.Update(parameters);
+        }
+
+        /// <summary>Waits for a log entry whose message or data holds the text, and returns it.</summary>
+        public static DataRow WaitForLog(string text, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            DataTable entries;
+            do
+            {
+                entries = LogManagement.Instance.LogEntries;
+                foreach (DataRow row in entries.Rows)
+                    if ((row["logMessage"] + "\n" + row["logData"]).Contains(text))
+                        return row;
+                Thread.Sleep(200);
+            }
+            while (DateTime.Now < end);
+            StringBuilder log = new StringBuilder();
+            foreach (DataRow row in entries.Rows)
+                log.AppendLine(row["logMessage"] + " | " + row["logData"]);
+            throw new TimeoutException(string.Format("No log entry holds \"{0}\". The log:\n{1}", text, log));
+        }
+
+        /// <summary>Waits until the condition holds.</summary>
+        public static void WaitUntil(Func<bool> condition, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("The condition did not come true.");
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>Waits for a mail that holds the text.</summary>
+        public static void WaitForMail(string text, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!Mails.Contains(text))
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException(string.Format("No mail holds \"{0}\". The mails:\n{1}", text, Mails));
+                Thread.Sleep(200);
+            }
         }
 
         public void Dispose()

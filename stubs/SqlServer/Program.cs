@@ -340,8 +340,12 @@ namespace SqlServer
         {
             int count = reader.FieldCount;
             Kind?[] kinds = new Kind?[count];
+            bool[] computed = new bool[count];
             for (int i = 0; i < count; i++)
+            {
                 kinds[i] = KindOf(reader.GetDataTypeName(i));
+                computed[i] = kinds[i] == null;
+            }
             List<object[]> rows = new List<object[]>();
             while (reader.Read())
             {
@@ -357,7 +361,7 @@ namespace SqlServer
                     row[i] = reader.GetValue(i);
                     if (kinds[i] == null)
                         kinds[i] = row[i] is string ? Kind.NVarChar : row[i] is double ? Kind.Float : Kind.Int4;
-                    if (kinds[i] == Kind.Int4 && !(row[i] is string) && Math.Abs(Convert.ToInt64(row[i])) > int.MaxValue)
+                    if (computed[i] && kinds[i] == Kind.Int4 && (Convert.ToInt64(row[i]) > int.MaxValue || Convert.ToInt64(row[i]) < int.MinValue))
                         kinds[i] = Kind.Int8;
                 }
                 rows.Add(row);
