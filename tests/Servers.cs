@@ -33,7 +33,7 @@ namespace Autorun.Tests
             string database = Path.Combine(Path.GetTempPath(), "autorun-tests-" + Guid.NewGuid().ToString("N") + ".db");
             sql = Start("mono", string.Format("SqlServer.exe {0} \"{1}\" Autorun.sql", SqlPort, database));
             smtp = Start("/usr/bin/python3", "-u -m aiosmtpd -n -l 127.0.0.1:" + SmtpPort);
-            smtp.OutputDataReceived += (s, e) => { lock (mails) mails.AppendLine(e.Data); };
+            smtp.OutputDataReceived += (s, e) => Print(e.Data);
             smtp.BeginOutputReadLine();
             WaitForPort(SqlPort);
             WaitForPort(SmtpPort);
@@ -66,7 +66,28 @@ namespace Autorun.Tests
             }
         }
 
-        /// <summary>The mails that the SMTP server has received, as it printed them.</summary>
+        /// <summary>Keeps the printed mails, their base64 bodies decoded.</summary>
+        static void Print(string line)
+        {
+            lock (mails)
+            {
+                if (line == null) return;
+                if (line.StartsWith("------------ END MESSAGE"))
+                {
+                    string message = current.ToString();
+                    int body = message.IndexOf(Environment.NewLine + Environment.NewLine);
+                    if (message.Contains("Content-Transfer-Encoding: base64") && body > 0)
+                        message = message.Substring(0, body) + Environment.NewLine + Encoding.UTF8.GetString(Convert.FromBase64String(message.Substring(body).Trim()));
+                    mails.AppendLine(message);
+                    current.Length = 0;
+                }
+                else
+                    current.AppendLine(line);
+            }
+        }
+        static readonly StringBuilder current = new StringBuilder();
+
+        /// <summary>The mails that the SMTP server has received.</summary>
         public static string Mails { get { lock (mails) return mails.ToString(); } }
 
         /// <summary>Runs SQL straight on the test database.</summary>
