@@ -109,7 +109,7 @@ namespace Autorun.Tests
                 Servers.WaitUntil(() => ServiceManagement.Instance.RunningTaskCount == 1);
 
                 ServiceManagement.Instance.KillTask(ServiceManagement.Instance.RunningTasks.Keys[0]);
-                Servers.WaitForLog("Task stopped after a stop signal has been sent from the server");
+                Servers.WaitForLog("stopped with exit code -2147483648");
                 Assert.Equal(0, ServiceManagement.Instance.RunningTaskCount);
             }
             finally

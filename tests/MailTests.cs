@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using Xunit;
 
 namespace Autorun.Tests
@@ -61,10 +60,9 @@ namespace Autorun.Tests
             ServiceManagement.Instance.Start();
             try
             {
+                Func<string> box = Ui.Answer("OK");
                 ScheduleManagement.Instance.PlanTask(send);
-                Form box = null;
-                Servers.WaitUntil(() => (box = OpenForm()) != null);
-                box.Invoke(new MethodInvoker(box.Close));
+                Assert.Contains("Test", box());
                 Servers.WaitForMail("Subject: Sample mail");
                 Servers.WaitForMail("Sent by the SendMail task");
                 Servers.WaitForLog("PostProcess() terminated");
@@ -73,12 +71,6 @@ namespace Autorun.Tests
             {
                 ServiceManagement.Instance.Stop();
             }
-        }
-
-        static Form OpenForm()
-        {
-            foreach (Form f in Application.OpenForms) return f;
-            return null;
         }
     }
 }

@@ -23,9 +23,9 @@ namespace Autorun
             _proxy = proxy;
 
             // The task list has to be bound before SelectedValue is set, otherwise there is
-            // nothing for it to match.
+            // nothing for it to match; it holds the ids as strings.
             LoadData();
-            cbTask.SelectedValue = task.Id; 
+            cbTask.SelectedValue = task.Id.ToString();
         }
 
         public void SetData(ServerManagement proxy, Int32 recordId)
@@ -43,7 +43,7 @@ namespace Autorun
             }
 
             _item = _proxy.Scheduler.GetScheduleInformation(recordId);
-            cbTask.SelectedValue = _item.TaskId;
+            cbTask.SelectedValue = _item.TaskId.ToString();
             ((RadioButton)grpSchedule.Controls[String.Format("opt{0}", _item.Types)]).Checked = true;
             calStart.Value = _item.StartDateTime.Date;
             txtStart.Text = _item.StartDateTime.ToString("HH:mm");
