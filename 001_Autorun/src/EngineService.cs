@@ -1,8 +1,10 @@
+using System;
 using System.ComponentModel;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Remoting.Lifetime;
 using System.ServiceProcess;
 
 namespace Autorun
@@ -64,6 +66,8 @@ namespace Autorun
         protected override void OnStart(string[] args)
         {
             int port = ConfigurationManagement.Instance.RemotePort;
+            // The published objects live as long as the service, however long a manager is idle.
+            LifetimeServices.LeaseTime = TimeSpan.Zero;
             ChannelServices.RegisterChannel(ConfigurationManagement.Instance.RemoteChannel.ToUpper() == "HTTP"
                 ? (IChannel)new HttpChannel(port) : new TcpChannel(port), false);
             RemotingServices.Marshal(ServerManagement.Instance, ObjectUri);
