@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Remoting;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Autorun.Tests
@@ -21,25 +22,36 @@ namespace Autorun.Tests
         }
 
         [Fact]
-        public void EngineServicePublishesServerManagement()
+        public void ManagerReachesTheEngineServiceThroughRemoting()
         {
             Servers.AddTask("Samples.DebugTask");
+            Servers.Sql("INSERT INTO tblServer (svrHost, svrPort, svrChannel) VALUES ('localhost', 18085, 'TCP')");
             ConfigurationManagement.Instance.RemotePort = 18085;
             HostedService service = new HostedService();
+            MainForm window = new MainForm();
             try
             {
                 service.Begin();
                 Assert.Equal(ServiceStatuses.Running, ServiceManagement.Instance.Status);
 
-                ServerManagement proxy = (ServerManagement)Activator.GetObject(typeof(ServerManagement), "tcp://localhost:18085/" + EngineService.ObjectUri);
+                window.Show();
+                TreeView registered = Ui.Find<TreeView>(Ui.Find<PaneRegisteredServers>(window));
+                foreach (TreeNode node in registered.Nodes[0].Nodes)
+                    if (node.Text == "localhost")
+                        registered.SelectedNode = node;
+                Ui.Raise(registered, "OnDoubleClick");
+                ServerManagement proxy = Ui.Find<PaneObjectExplorer>(window).Proxy;
                 Assert.True(RemotingServices.IsTransparentProxy(proxy));
                 Assert.Equal(Environment.MachineName, proxy.Information.MachineName);
                 Assert.Equal("Samples.DebugTask", proxy.Configuration.Tasks.Items[0].Caption);
+                Assert.Equal("Tasks (1)", Ui.Find<TreeView>(Ui.Find<PaneObjectExplorer>(window)).Nodes[0].Nodes["TASKS"].Text);
             }
             finally
             {
+                window.Close();
                 service.End();
                 ConfigurationManagement.Instance.RemotePort = 8085;
+                Servers.Sql("DELETE FROM tblServer WHERE svrPort=18085");
             }
             Assert.Equal(ServiceStatuses.Stopped, ServiceManagement.Instance.Status);
         }

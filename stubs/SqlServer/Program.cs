@@ -281,22 +281,13 @@ namespace SqlServer
         static void Run(Tds w, string sql, List<KeyValuePair<string, object>> parameters, bool rpc)
         {
             byte done = rpc ? (byte)0xFF : (byte)0xFD;
+            bool failed = false;
+            List<string> statements = Split(Translate(sql));
             lock (dbLock)
             {
-                List<string> statements;
-                try
+                for (int i = 0; i < statements.Count && !failed; i++)
                 {
-                    statements = Split(Translate(sql));
-                }
-                catch (Exception ex)
-                {
-                    statements = new List<string>();
-                    Error(w, ex.Message);
-                    done = 0;
-                }
-                for (int i = 0; i < statements.Count; i++)
-                {
-                    ushort more = (ushort)(rpc || i < statements.Count - 1 ? 0x01 : 0x00);
+                    ushort status = (ushort)(rpc || i < statements.Count - 1 ? 0x11 : 0x10);
                     try
                     {
                         using (SqliteCommand cmd = db.CreateCommand())
@@ -306,32 +297,23 @@ namespace SqlServer
                                 foreach (KeyValuePair<string, object> p in parameters)
                                     cmd.Parameters.Add(new SqliteParameter(p.Key, p.Value ?? DBNull.Value));
                             using (SqliteDataReader reader = cmd.ExecuteReader())
-                            {
-                                if (reader.FieldCount > 0)
-                                    Done(w, done, (ushort)(0x10 | more), WriteResult(w, reader));
-                                else
-                                    Done(w, done, (ushort)(0x10 | more), Math.Max(0, reader.RecordsAffected));
-                            }
+                                Done(w, done, status, reader.FieldCount > 0 ? WriteResult(w, reader) : Math.Max(0, reader.RecordsAffected));
                         }
                     }
                     catch (Exception ex)
                     {
                         Error(w, ex.Message);
-                        done = 0;
-                        break;
+                        failed = true;
                     }
                 }
-                ushort status = (ushort)(done == 0 ? 0x02 : 0x00);
-                if (rpc)
-                {
-                    w.Byte(0x79); w.UInt32(0);
-                    Done(w, 0xFE, status, 0);
-                }
-                else if (done == 0 || statements.Count == 0)
-                {
-                    Done(w, 0xFD, status, 0);
-                }
             }
+            if (rpc)
+            {
+                w.Byte(0x79); w.UInt32(0);
+                Done(w, 0xFE, (ushort)(failed ? 0x02 : 0x00), 0);
+            }
+            else if (failed || statements.Count == 0)
+                Done(w, 0xFD, (ushort)(failed ? 0x02 : 0x00), 0);
         }
         #endregion
 
