@@ -201,16 +201,21 @@ namespace SqlServer
             }
             pos += 2;
             List<KeyValuePair<string, object>> parameters = new List<KeyValuePair<string, object>>();
-            while (pos < m.Length && m[pos] != 0x80 && m[pos] != 0xFF)
+            try
             {
-                int length = m[pos++];
-                string name = Encoding.Unicode.GetString(m, pos, length * 2);
-                pos += length * 2 + 1;
-                parameters.Add(new KeyValuePair<string, object>(name, ReadValue(m, ref pos)));
+                while (pos < m.Length && m[pos] != 0x80 && m[pos] != 0xFF)
+                {
+                    int length = m[pos++];
+                    string name = Encoding.Unicode.GetString(m, pos, length * 2);
+                    pos += length * 2 + 1;
+                    parameters.Add(new KeyValuePair<string, object>(name, ReadValue(m, ref pos)));
+                }
+                if (!procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) || parameters.Count == 0)
+                    throw new NotSupportedException("Only sp_executesql is supported, not " + procedure);
             }
-            if (!procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) || parameters.Count == 0)
+            catch (NotSupportedException ex)
             {
-                Error(w, "Only sp_executesql is supported, not " + procedure);
+                Error(w, ex.Message);
                 Done(w, 0xFE, 0x02, 0);
                 return;
             }
@@ -220,7 +225,6 @@ namespace SqlServer
         static object ReadValue(byte[] m, ref int pos)
         {
             byte type = m[pos++];
-            int length;
             switch (type)
             {
                 case 0xE7: case 0xA7: case 0xEF: case 0xAF:
@@ -232,7 +236,7 @@ namespace SqlServer
                     }
                     else
                     {
-                        length = U16(m, pos); pos += 2;
+                        int length = U16(m, pos); pos += 2;
                         if (length == 0xFFFF) return null;
                         data = new byte[length];
                         Buffer.BlockCopy(m, pos, data, 0, length);
@@ -240,24 +244,6 @@ namespace SqlServer
                     }
                     if (data == null) return null;
                     return (type == 0xE7 || type == 0xEF) ? Encoding.Unicode.GetString(data) : Encoding.UTF8.GetString(data);
-                case 0x63: case 0x23:
-                    pos += 4 + 5;
-                    length = U32(m, pos); pos += 4;
-                    if (length < 0) return null;
-                    string text = type == 0x63 ? Encoding.Unicode.GetString(m, pos, length) : Encoding.UTF8.GetString(m, pos, length);
-                    pos += length;
-                    return text;
-                case 0x26: case 0x68: case 0x6D: case 0x6F:
-                    pos++;
-                    length = m[pos++];
-                    if (length == 0) return null;
-                    object value;
-                    if (type == 0x68) value = m[pos] != 0;
-                    else if (type == 0x6D) value = length == 4 ? BitConverter.ToSingle(m, pos) : BitConverter.ToDouble(m, pos);
-                    else if (type == 0x6F) value = new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(m, pos)).AddTicks((long)(BitConverter.ToUInt32(m, pos + 4) * (TimeSpan.TicksPerSecond / 300.0))).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-                    else value = length == 1 ? m[pos] : length == 2 ? BitConverter.ToInt16(m, pos) : length == 4 ? BitConverter.ToInt32(m, pos) : BitConverter.ToInt64(m, pos);
-                    pos += length;
-                    return value;
                 default:
                     throw new NotSupportedException(string.Format("TDS type 0x{0:X2} is not supported", type));
             }
