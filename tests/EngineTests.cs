@@ -40,10 +40,14 @@ namespace Autorun.Tests
             s.Add(task, ScheduleTypes.Inactive, yesterday, today, none, none, TimeSpan.Zero, 0, 0, 0, 0);
             // starts tomorrow
             s.Add(task, ScheduleTypes.Daily, today.AddDays(1), today, none, none, TimeSpan.Zero, 0, 0, 0, 0);
+            // starts today, later in the day
+            DateTime tonight = today.AddHours(23).AddMinutes(59);
+            s.Add(task, ScheduleTypes.Daily, today, tonight, none, none, TimeSpan.Zero, 0, 0, 0, 0);
 
             s.BuildPlanning();
 
-            Assert.Equal(6 + 1 + 1 + (isLastDay ? 1 : 0) + 1, s.WaitingTasksCount);
+            Assert.Equal(6 + 1 + 1 + (isLastDay ? 1 : 0) + 1 + 1, s.WaitingTasksCount);
+            Assert.Contains(s.WaitingTasks.Values, context => context.PlannedOn == tonight);
             Assert.Equal(1, s.WaitingTasksOnShutdownCount);
             Assert.Equal(today.Day, s.LastPlannedDay);
             Assert.Equal(DateTime.MinValue, s.NextTask);

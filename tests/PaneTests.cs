@@ -58,44 +58,46 @@ namespace Autorun.Tests
         }
 
         [Fact]
-        public void NewTaskIsFoundInTheServersFoldersAndConfigured()
+        public void NewTaskIsFoundInTheServersFoldersConfiguredAndScheduled()
         {
-            BrowseFileDialog browse = new BrowseFileDialog();
-            browse.Show();
-            browse.SetData(server);
-            TreeView folders = Control<TreeView>(browse, "tvFolder");
-            TreeNodeCollection nodes = folders.Nodes;
-            string path = "/";
-            TreeNode node = null;
-            foreach (string part in Servers.Folder.TrimEnd('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            ListView list = Ui.Find<ListView>(Show<PaneTasks>());
+            int classes = 0;
+            Func<string> browse = Ui.Answer("OK", typeof(BrowseFileDialog), form =>
             {
-                path = Path.Combine(path, part);
-                node = nodes[path];
-                node.Expand();
-                nodes = node.Nodes;
-            }
-            folders.SelectedNode = node;
-            ListView classes = Control<ListView>(browse, "lstFile");
-            foreach (ListViewItem item in classes.Items)
-                if (item.Text == "Samples.ShellExecute")
-                    item.Selected = true;
-            Assert.Equal(Path.Combine(Servers.Folder.TrimEnd('/'), "samples.dll"), browse.AssemblyPath);
-            Assert.Equal("samples.dll", browse.AssemblyName);
-            Assert.Equal(5, classes.Items.Count);
+                TreeNodeCollection nodes = Control<TreeView>(form, "tvFolder").Nodes;
+                string path = "/";
+                TreeNode node = null;
+                foreach (string part in Servers.Folder.TrimEnd('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    path = Path.Combine(path, part);
+                    node = nodes[path];
+                    node.Expand();
+                    nodes = node.Nodes;
+                }
+                node.TreeView.SelectedNode = node;
+                ListView files = Control<ListView>(form, "lstFile");
+                classes = files.Items.Count;
+                foreach (ListViewItem item in files.Items)
+                    item.Selected = item.Text == "Samples.ShellExecute";
+            });
+            Func<string> task = Ui.Answer("OK", typeof(TaskDialog), form =>
+            {
+                Control<TextBox>(form, "txtCaption").Text = "Shell";
+                object parameters = Control<PropertyGrid>(form, "myProperties").SelectedObject;
+                TypeDescriptor.GetProperties(parameters)["filename"].SetValue(parameters, "/bin/true");
+            });
+            Func<string> schedule = Ui.Answer("OK", typeof(ScheduleDialog), form => Control<RadioButton>(form, "optDaily").Checked = true);
+            list.ContextMenuStrip.Items["mnuNew"].PerformClick();
+            browse();
+            task();
+            schedule();
 
-            TaskConfigurationItem task = server.Configuration.Tasks.Add(browse.ClassName, browse.AssemblyName, browse.AssemblyPath, browse.ClassName);
-            TaskDialog dialog = new TaskDialog();
-            dialog.SetData(server, task.Id);
-            dialog.Show();
-            Control<TextBox>(dialog, "txtCaption").Text = "Shell";
-            object parameters = Control<PropertyGrid>(dialog, "myProperties").SelectedObject;
-            TypeDescriptor.GetProperties(parameters)["filename"].SetValue(parameters, "/bin/true");
-            Control<Button>(dialog, "btOK").PerformClick();
-            Assert.Equal(DialogResult.OK, dialog.DialogResult);
-
-            TaskConfigurationItem read = server.Configuration.Tasks.GetTaskInformation(task.Id);
-            Assert.Equal("Shell", read.Caption);
+            Assert.Equal(5, classes);
+            Assert.Equal("Shell", list.Items[0].Text);
+            TaskConfigurationItem read = server.Configuration.Tasks.GetTaskInformation((int)list.Items[0].Tag);
+            Assert.Equal(Path.Combine(Servers.Folder.TrimEnd('/'), "samples.dll"), read.Path);
             Assert.Equal("/bin/true", read.Parameters["FileName"]);
+            Assert.Equal(ScheduleTypes.Daily, server.Scheduler.Items[0].Types);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Remoting;
+using System.Runtime.Remoting.Lifetime;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -29,10 +30,13 @@ namespace Autorun.Tests
             ConfigurationManagement.Instance.RemotePort = 18085;
             HostedService service = new HostedService();
             MainForm window = new MainForm();
+            // the lease manager polls often, and before each step below
+            LifetimeServices.LeaseManagerPollTime = TimeSpan.FromMilliseconds(100);
             try
             {
                 service.Begin();
                 Assert.Equal(ServiceStatuses.Running, ServiceManagement.Instance.Status);
+                Thread.Sleep(500);
 
                 window.Show();
                 TreeView registered = Ui.Find<TreeView>(Ui.Find<PaneRegisteredServers>(window));
@@ -45,9 +49,13 @@ namespace Autorun.Tests
                 Assert.Equal(Environment.MachineName, proxy.Information.MachineName);
                 Assert.Equal("Samples.DebugTask", proxy.Configuration.Tasks.Items[0].Caption);
                 Assert.Equal("Tasks (1)", Ui.Find<TreeView>(Ui.Find<PaneObjectExplorer>(window)).Nodes[0].Nodes["TASKS"].Text);
+                ConfigurationManagement configuration = proxy.Configuration;
+                Thread.Sleep(500);
+                Assert.Equal(18085, configuration.RemotePort);
             }
             finally
             {
+                LifetimeServices.LeaseManagerPollTime = TimeSpan.FromSeconds(10);
                 window.Close();
                 service.End();
                 ConfigurationManagement.Instance.RemotePort = 8085;

@@ -33,10 +33,10 @@ namespace Autorun.Tests
         }
 
         /// <summary>
-        /// Clicks the button of that caption on the next modal box or dialog that opens, and
-        /// returns the box's text as it was seen.
+        /// Clicks the button of that caption on the next modal box or dialog that opens, once fill
+        /// has set its controls, and returns the box's text as it was seen.
         /// </summary>
-        public static Func<string> Answer(string caption, Type dialog = null)
+        public static Func<string> Answer(string caption, Type dialog = null, Action<Form> fill = null)
         {
             string seen = null;
             Thread answer = new Thread(() =>
@@ -50,6 +50,8 @@ namespace Autorun.Tests
                             continue;
                         form.Invoke(new MethodInvoker(() =>
                         {
+                            if (fill != null)
+                                fill(form);
                             seen = Describe(form);
                             // a message box draws its text itself
                             foreach (FieldInfo field in form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))

@@ -12,6 +12,11 @@ namespace Autorun
         /// the server through it.
         /// </summary>
         private ServerManagement _proxy;
+        /// <summary>
+        /// The full path of the folder whose classes the list shows. It is kept here because the
+        /// tree's selection is gone once the modal dialog has closed.
+        /// </summary>
+        private string _folder;
         #endregion 
 
         #region BaseClass Members
@@ -29,11 +34,11 @@ namespace Autorun
         {
             get
             {
-                // The node Name is the full folder path on the server and the second column holds
-                // the assembly file name. For example, "C:\Tools" and "Jobs.dll" give
+                // The folder is the full path on the server and the second column holds the
+                // assembly file name. For example, "C:\Tools" and "Jobs.dll" give
                 // "C:\Tools\Jobs.dll".
-                if (tvFolder.SelectedNode != null && lstFile.SelectedItems.Count > 0)
-                    return Path.Combine(tvFolder.SelectedNode.Name, lstFile.SelectedItems[0].SubItems[1].Text);
+                if (_folder != null && lstFile.SelectedItems.Count > 0)
+                    return Path.Combine(_folder, lstFile.SelectedItems[0].SubItems[1].Text);
                 else
                     return null;
             }
@@ -190,6 +195,7 @@ namespace Autorun
         {
             // Clear the list
             lstFile.Items.Clear();
+            _folder = e.Node.Name;
             var list = _proxy.FileAccess.GetFiles(e.Node.Name);
 
             for (int n = 0; n < list.Count; n++)

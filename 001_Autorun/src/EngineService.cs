@@ -66,8 +66,10 @@ namespace Autorun
         protected override void OnStart(string[] args)
         {
             int port = ConfigurationManagement.Instance.RemotePort;
-            // The published objects live as long as the service, however long a manager is idle.
-            LifetimeServices.LeaseTime = TimeSpan.Zero;
+            // The published objects, and those they hand out, live as long as the service, however
+            // long a manager is idle. Mono ends a lease of zero at once instead of never, so their
+            // leases run longer than any service does.
+            LifetimeServices.LeaseTime = TimeSpan.FromDays(36500);
             ChannelServices.RegisterChannel(ConfigurationManagement.Instance.RemoteChannel.ToUpper() == "HTTP"
                 ? (IChannel)new HttpChannel(port) : new TcpChannel(port), false);
             RemotingServices.Marshal(ServerManagement.Instance, ObjectUri);

@@ -226,7 +226,7 @@ namespace Autorun
                 runThisMonth = false;
                 runOnThisDay = false;
                 runOnThisDayOccurence = false;
-                if (schedule.StartDateTime <= DateTime.Now &&
+                if (schedule.StartDateTime.Date <= DateTime.Now &&
                     (schedule.FinishDate.Equals(DateTime.MaxValue) || schedule.FinishDate >= DateTime.Now))
                 {
                     task = TaskConfigurationCollection.Instance.GetTaskInformation(schedule.TaskId);
