@@ -85,9 +85,11 @@ namespace Autorun.Tests
             TreeNodeCollection nodes = Registered.Nodes[0].Nodes;
             Assert.Equal(new[] { "(Built-In Server)", "localhost", "otherhost" }, new[] { nodes[0].Text, nodes[1].Text, nodes[2].Text });
 
+            // the menu's Delete key, pressed in the tree
             Registered.SelectedNode = nodes[2];
             Func<string> box = Ui.Answer("Yes");
-            Registered.ContextMenuStrip.Items["mnuUnregister"].PerformClick();
+            Message key = Message.Create(Registered.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero);
+            Assert.True(Registered.PreProcessMessage(ref key));
             box();
             Assert.Equal(2, Registered.Nodes[0].Nodes.Count);
             Assert.Equal(1, TableCount("SELECT * FROM tblServer"));

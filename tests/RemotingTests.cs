@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -49,9 +51,12 @@ namespace Autorun.Tests
                 Assert.Equal(Environment.MachineName, proxy.Information.MachineName);
                 Assert.Equal("Samples.DebugTask", proxy.Configuration.Tasks.Items[0].Caption);
                 Assert.Equal("Tasks (1)", Ui.Find<TreeView>(Ui.Find<PaneObjectExplorer>(window)).Nodes[0].Nodes["TASKS"].Text);
-                ConfigurationManagement configuration = proxy.Configuration;
                 Thread.Sleep(500);
-                Assert.Equal(18085, configuration.RemotePort);
+                Assert.Equal(18085, proxy.Configuration.RemotePort);
+
+                // the drives that New lists cross to the manager; within one process Mono hands
+                // the server's own object over, so the crossing is made here
+                new BinaryFormatter().Serialize(new MemoryStream(), proxy.FileAccess.GetDrives());
             }
             finally
             {

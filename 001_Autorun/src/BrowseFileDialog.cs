@@ -81,7 +81,7 @@ namespace Autorun
             _proxy = proxy;
 
             // Get the drivers on the target computer
-            System.IO.DriveInfo[] list = _proxy.FileAccess.GetDrives();
+            string[] list = _proxy.FileAccess.GetDrives();
 
             // Create a DataTable
             System.Data.DataTable _myTable = new System.Data.DataTable();
@@ -89,8 +89,9 @@ namespace Autorun
             _myTable.Columns.Add("DisplayMember");
 
             // Populate the table
-            foreach (var item in list)
+            foreach (var name in list)
             {
+                DriveInfo item = new DriveInfo(name);
                 // Drives that are not ready are skipped, since their volume label cannot be read.
                 // An unlabeled fixed drive shows as "C:\ - (Fixed)".
                 if (item.IsReady)

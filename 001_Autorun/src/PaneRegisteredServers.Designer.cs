@@ -56,14 +56,6 @@ namespace Autorun
             this.myTree.DoubleClick += new System.EventHandler(this.myTree_DoubleClick);
             this.myTree.MouseDown += new System.Windows.Forms.MouseEventHandler(this.myTree_MouseDown);
             // 
-            // myPopup
-            // 
-            this.myPopup.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuUnregister});
-            this.myPopup.Name = "myPopup";
-            this.myPopup.Size = new System.Drawing.Size(153, 26);
-            this.myPopup.Opening += new System.ComponentModel.CancelEventHandler(this.myPopup_Opening);
-            // 
             // mnuUnregister
             // 
             this.mnuUnregister.Name = "mnuUnregister";
@@ -71,6 +63,14 @@ namespace Autorun
             this.mnuUnregister.Size = new System.Drawing.Size(152, 22);
             this.mnuUnregister.Text = "Unregister";
             this.mnuUnregister.Click += new System.EventHandler(this.mnuUnregister_Click);
+            // 
+            // myPopup
+            // 
+            this.myPopup.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuUnregister});
+            this.myPopup.Name = "myPopup";
+            this.myPopup.Size = new System.Drawing.Size(153, 26);
+            this.myPopup.Opening += new System.ComponentModel.CancelEventHandler(this.myPopup_Opening);
             // 
             // myImages
             // 

@@ -303,16 +303,6 @@ namespace Autorun
             // 
             this.schRepeat.Text = "Repeat";
             // 
-            // myPopup
-            // 
-            this.myPopup.Items.AddRange(new ToolStripItem[] {
-                this.mnuNew,
-                this.toolStripMenuItem1,
-                this.mnuEdit,
-                this.mnuDelete});
-            this.myPopup.Name = "myPopup";
-            this.myPopup.Size = new Size(146, 76);
-            // 
             // mnuNew
             // 
             this.mnuNew.Name = "mnuNew";
@@ -341,6 +331,16 @@ namespace Autorun
             this.mnuDelete.Size = new Size(145, 22);
             this.mnuDelete.Text = "&Delete";
             this.mnuDelete.Click += new EventHandler(this.mnuDelete_Click);
+            // 
+            // myPopup
+            // 
+            this.myPopup.Items.AddRange(new ToolStripItem[] {
+                this.mnuNew,
+                this.toolStripMenuItem1,
+                this.mnuEdit,
+                this.mnuDelete});
+            this.myPopup.Name = "myPopup";
+            this.myPopup.Size = new Size(146, 76);
             // 
             // PaneSchedules
             // 

@@ -326,20 +326,6 @@ namespace Autorun
             // 
             this.colPath.Text = "Path";
             // 
-            // myPopup
-            // 
-            this.myPopup.Items.AddRange(new ToolStripItem[] {
-                this.mnuNew,
-                this.toolStripMenuItem1,
-                this.mnuEdit,
-                this.mnuDelete,
-                this.mnuVerify,
-                this.toolStripMenuItem2,
-                this.mnuRun});
-            this.myPopup.Name = "myPopup";
-            this.myPopup.Size = new Size(146, 126);
-            this.myPopup.Opening += new CancelEventHandler(this.myPopup_Opening);
-            // 
             // mnuNew
             // 
             this.mnuNew.Name = "mnuNew";
@@ -389,6 +375,20 @@ namespace Autorun
             this.mnuRun.Size = new Size(145, 22);
             this.mnuRun.Text = "&Run";
             this.mnuRun.Click += new EventHandler(this.mnuRun_Click);
+            // 
+            // myPopup
+            // 
+            this.myPopup.Items.AddRange(new ToolStripItem[] {
+                this.mnuNew,
+                this.toolStripMenuItem1,
+                this.mnuEdit,
+                this.mnuDelete,
+                this.mnuVerify,
+                this.toolStripMenuItem2,
+                this.mnuRun});
+            this.myPopup.Name = "myPopup";
+            this.myPopup.Size = new Size(146, 126);
+            this.myPopup.Opening += new CancelEventHandler(this.myPopup_Opening);
             // 
             // myImages
             // 

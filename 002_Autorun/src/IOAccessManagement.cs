@@ -20,10 +20,11 @@ namespace Autorun
         }
         #endregion
         #region "Public methods"
-        public DriveInfo[] GetDrives()
+        public string[] GetDrives()
         {
+            // Only the names cross to a remote manager, because Mono cannot serialize a DriveInfo.
             DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
-            return drives;
+            return Array.ConvertAll(drives, drive => drive.Name);
         }
         public string[] GetDirectories(string path)
         {
