@@ -56,6 +56,13 @@ namespace Autorun.Tests
             Assert.Equal("edited value", read.Parameters["DebugString"]);
             Assert.Equal(1, read.Parameters.Count);
 
+            // an item whose parameters were never read saves them too
+            parameters["DebugString"] = "second edit";
+            TaskConfigurationCollection.Instance.GetTaskInformation(task.Id).Update(parameters);
+            Assert.Equal("second edit", TaskConfigurationCollection.Instance.GetTaskInformation(task.Id).Parameters["DebugString"]);
+            // a missing value is looked up as NULL
+            Assert.Equal(" IS  NULL", SqlConvert.SqlStringOp((object)null));
+
             // a scheduled task is kept unless the removal is forced
             ScheduleManagement.Instance.Add(task.Id, ScheduleTypes.Daily, DateTime.Today, DateTime.Today, DateTime.MaxValue, DateTime.MaxValue, TimeSpan.Zero, 0, 0, 0, 0);
             Assert.True(TaskConfigurationCollection.Instance.Items[0].IsUsed);

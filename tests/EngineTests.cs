@@ -105,6 +105,10 @@ namespace Autorun.Tests
             int shell = Servers.AddTask("Samples.ShellExecute").Id;
             Servers.SetParameters(shell, "FileName", "/bin/sleep", "Arguments", "30");
             int chained = Servers.AddTask("Samples.ChainedTask").Id;
+            // a shutdown task whose library is gone comes first, and the next one still runs
+            int missing = Servers.AddTask("Samples.DebugTask").Id;
+            Servers.Sql("UPDATE tblTask SET tskPath='/no/such/library.dll' WHERE tskId=" + missing);
+            ScheduleManagement.Instance.Add(missing, ScheduleTypes.Shutdown, DateTime.Today.AddDays(-1), DateTime.Today, DateTime.MaxValue, DateTime.MaxValue, TimeSpan.Zero, 0, 0, 0, 0);
             ScheduleManagement.Instance.Add(chained, ScheduleTypes.Shutdown, DateTime.Today.AddDays(-1), DateTime.Today, DateTime.MaxValue, DateTime.MaxValue, TimeSpan.Zero, 0, 0, 0, 0);
             ServiceManagement.Instance.Start();
             try
@@ -120,7 +124,26 @@ namespace Autorun.Tests
             {
                 ServiceManagement.Instance.Stop();
             }
+            Servers.WaitForLog("The specified library cannot be found");
             Servers.WaitForLog("Post-processing (ChainedParameter := UnchainedValue)");
+        }
+
+        [Fact]
+        public void TasksAreListedBesideALibraryWhoseTypesCannotLoad()
+        {
+            // a.dll has a class whose base class lies in base.dll, which is elsewhere
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "elsewhere"));
+            Microsoft.CSharp.CSharpCodeProvider compiler = new Microsoft.CSharp.CSharpCodeProvider();
+            System.CodeDom.Compiler.CompilerParameters options = new System.CodeDom.Compiler.CompilerParameters();
+            options.OutputAssembly = Path.Combine(folder, "elsewhere", "base.dll");
+            compiler.CompileAssemblyFromSource(options, "public class Base { }");
+            options = new System.CodeDom.Compiler.CompilerParameters(new[] { Path.Combine(folder, "elsewhere", "base.dll") }, Path.Combine(folder, "a.dll"));
+            Assert.Empty(compiler.CompileAssemblyFromSource(options, "public class Derived : Base { }").Errors);
+            File.Copy(Path.Combine(Servers.Folder, "samples.dll"), Path.Combine(folder, "samples.dll"));
+
+            Assert.Equal(5, IOAccessManagement.Instance.GetFiles(folder).Count);
+            Directory.Delete(folder, true);
         }
 
         [Fact]

@@ -53,16 +53,15 @@ namespace Autorun.Tests
         }
 
         [Fact]
-        public void SendMailDeliversItsMailOnceTheTestBoxIsClosed()
+        public void SendMailDeliversItsMailUnattended()
         {
             int send = Servers.AddTask("Samples.SendMail").Id;
             Servers.SetParameters(send, "Port", Servers.SmtpPort.ToString(), "Subject", "Sample mail", "Body", "Sent by the SendMail task");
             ServiceManagement.Instance.Start();
             try
             {
-                Func<string> box = Ui.Answer("OK");
+                // no one answers a box: a run that is not interactive shows none
                 ScheduleManagement.Instance.PlanTask(send);
-                Assert.Contains("Test", box());
                 Servers.WaitForMail("Subject: Sample mail");
                 Servers.WaitForMail("Sent by the SendMail task");
                 Servers.WaitForLog("PostProcess() terminated");

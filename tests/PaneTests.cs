@@ -115,9 +115,21 @@ namespace Autorun.Tests
             menu.Items["mnuVerify"].PerformClick();
             Assert.Contains("Samples.ChainedTask", dialog());
 
+            // a parameter name that is no property name: the caption is still saved
+            Servers.Sql("INSERT INTO tblConfig(fktskId, cfgKey, cfgValue) VALUES (" + list.Items[0].Tag + ", 'bad-name', 'x')");
+            Func<string> box = Ui.Answer("OK");
+            TaskDialog edit = new TaskDialog();
+            edit.SetData(server, (int)list.Items[0].Tag);
+            Assert.Contains("'bad-name' is not a valid property name", box());
+            edit.Show();
+            Control<TextBox>(edit, "txtCaption").Text = "Renamed";
+            Control<Button>(edit, "btOK").PerformClick();
+            Assert.Equal(DialogResult.OK, edit.DialogResult);
+            Assert.Equal("Renamed", server.Configuration.Tasks.GetTaskInformation((int)list.Items[0].Tag).Caption);
+
             // No removes a task only when nothing uses it
             ScheduleManagement.Instance.Add((int)list.Items[0].Tag, ScheduleTypes.Inactive, DateTime.Today, DateTime.Today, DateTime.MaxValue, DateTime.MaxValue, TimeSpan.Zero, 0, 0, 0, 0);
-            Func<string> box = Ui.Answer("No");
+            box = Ui.Answer("No");
             menu.Items["mnuDelete"].PerformClick();
             box();
             Assert.Equal(1, list.Items.Count);
@@ -204,6 +216,15 @@ namespace Autorun.Tests
                 Control<Button>(dialog, "btOK").PerformClick();
                 Assert.Equal(type, server.Scheduler.GetScheduleInformation(item.Id).Types);
             }
+
+            // a monthly schedule on the second Tuesday keeps its day through the dialog
+            int on = server.Scheduler.Add(task.Id, ScheduleTypes.Monthly, DateTime.Today, DateTime.Today, DateTime.MaxValue, DateTime.MaxValue, TimeSpan.Zero, ScheduleWeekDays.Tuesday, ScheduleMonths.Jan, 0, ScheduleRunOnDayOccurences.Second);
+            dialog = OpenSchedule(on);
+            Assert.Equal("Second", Control<ComboBox>(dialog, "cbOnRecurrence").Text);
+            Control<Button>(dialog, "btOK").PerformClick();
+            item = server.Scheduler.GetScheduleInformation(on);
+            Assert.Equal(ScheduleRunOnDayOccurences.Second, item.RunOnDayOccurences);
+            Assert.Equal(ScheduleWeekDays.Tuesday, item.RunOnWeekDays);
         }
 
         [Fact]

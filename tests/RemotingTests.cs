@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -85,6 +86,17 @@ namespace Autorun.Tests
             {
                 MonitorManagement.Instance.Stop();
             }
+
+            // a tick that comes four seconds after the last one at 100% fills the three seconds
+            // between the two samples
+            BindingFlags hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+            int[,] raw = (int[,])typeof(MonitorManagement).GetField("rawData", hidden).GetValue(MonitorManagement.Instance);
+            int now = (int)DateTime.Now.TimeOfDay.TotalSeconds;
+            raw[(int)Counters.ProcessorUsage, now - 4] = 100;
+            typeof(MonitorManagement).GetField("lastOffset", hidden).SetValue(MonitorManagement.Instance, now - 4);
+            typeof(MonitorManagement).GetMethod("CollectData", hidden).Invoke(MonitorManagement.Instance, new object[] { null });
+            for (int second = now - 3; second < now; second++)
+                Assert.InRange(raw[(int)Counters.ProcessorUsage, second], raw[(int)Counters.ProcessorUsage, now], 100);
         }
     }
 }

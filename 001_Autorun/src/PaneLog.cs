@@ -419,6 +419,7 @@ namespace Autorun
         LogDialog dlg = new LogDialog();
         dlg.SetData(_proxy, (int)myList.SelectedItems[0].Tag);
         dlg.ShowDialog();
+        dlg.Dispose();
       }
     }
 

@@ -161,6 +161,7 @@ namespace Autorun
             {
                 RefreshInformation();
             }
+            frmSchedule.Dispose();
         }
 
         private void mnuDelete_Click(object sender, EventArgs e)
@@ -206,6 +207,7 @@ namespace Autorun
                 {
                     RefreshInformation();
                 }
+                frmSchedule.Dispose();
             }
         }
 

@@ -158,9 +158,12 @@ namespace Autorun
 
                     frmSchedule.SetData(_proxy, csTask);
                     frmSchedule.ShowDialog();
+                    frmSchedule.Dispose();
                 }
+                frmTask.Dispose();
                 RefreshInformation();
             }
+            frmBrowse.Dispose();
         }
 
         private void mnuDelete_Click(object sender, EventArgs e)
@@ -213,6 +216,7 @@ namespace Autorun
                 { 
                     RefreshInformation();
                 }
+                frmTask.Dispose();
             }
         }
 

@@ -105,8 +105,8 @@ namespace Autorun
                     
                     DayRange dr = new DayRange(_item.RunOnDays);
                     txtDays.Text = dr.ToString();
-                    // An empty day text from DayRange selects the "On" option; any other text
-                    // selects "Days".
+                    // An empty day text from DayRange selects the "On" option with its stored
+                    // occurrence and weekday; any other text selects "Days".
                     if (txtDays.Text.Length > 0)
                     {
                         optDays.Checked = true;
@@ -114,6 +114,8 @@ namespace Autorun
                     else
                     {
                         optOn.Checked = true;
+                        cbOnRecurrence.SelectedValue = _item.RunOnDayOccurences.ToString();
+                        cbOnWeekDay.SelectedValue = _item.RunOnWeekDays.ToString();
                     }
                     break;
             }
@@ -318,8 +320,8 @@ namespace Autorun
             }
 
             ScheduleWeekDays weekDays = ScheduleWeekDays.None;
-            // Weekdays stay None unless the type is Weekly, so saving under another type clears
-            // any stored weekdays.
+            // Weekdays stay None unless the type is Weekly, or Monthly with the "On" option, so
+            // saving under another type clears any stored weekdays.
             if (types == ScheduleTypes.Weekly)
             {
                 //  Fill weekdays
@@ -367,6 +369,12 @@ namespace Autorun
                         MessageBox.Show("The day range is not valid", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
+                }
+                else
+                {
+                    // The combos hold the enum names as strings.
+                    recurrences = (ScheduleRunOnDayOccurences)Enum.Parse(typeof(ScheduleRunOnDayOccurences), cbOnRecurrence.SelectedValue.ToString());
+                    weekDays = (ScheduleWeekDays)Enum.Parse(typeof(ScheduleWeekDays), cbOnWeekDay.SelectedValue.ToString());
                 }
             }
 

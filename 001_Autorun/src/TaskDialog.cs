@@ -240,11 +240,15 @@ namespace Autorun
         // Code to get parameters for _item
         StringDictionary _properties = (StringDictionary)myProperties.SelectedObject;
         // StringDictionary keeps keys in lower case, so parameter names reach Update lower-cased.
-        // For example, Path arrives as path.
+        // For example, Path arrives as path. Without a facade (see BuildParametersFacade) none
+        // reach it, and Update keeps the stored parameters.
         StringDictionary _parameters = new StringDictionary();
-        foreach (System.Collections.DictionaryEntry item in _properties)
+        if (_properties != null)
         {
-          _parameters.Add(item.Key.ToString(), item.Value.ToString());
+          foreach (System.Collections.DictionaryEntry item in _properties)
+          {
+            _parameters.Add(item.Key.ToString(), item.Value.ToString());
+          }
         }
 
         _item.Update(_parameters);

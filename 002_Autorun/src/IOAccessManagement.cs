@@ -67,11 +67,22 @@ namespace Autorun
                             {
                                 foreach (Module module in modules)
                                 {
-                                    types = module.GetTypes();
+                                    // A library whose types cannot all load is logged, and the scan goes on
+                                    // with the types that did load (none where Mono says only which file
+                                    // is missing).
+                                    try
+                                    {
+                                        types = module.GetTypes();
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        LogManagement.Instance.AddEntry(SeverityLevels.Error, string.Format("Error in IOAccessManagement::GetFiles({0})", path), ex);
+                                        types = (ex is ReflectionTypeLoadException) ? ((ReflectionTypeLoadException)ex).Types : new Type[0];
+                                    }
                                     foreach (Type type in types)
                                     {
-                                        if (type.BaseType != null && type.BaseType.ToString() == typeof(TaskBase).ToString())
-                                            libraries.Add(type.ToString(), module.ToString());
+                                        if (type != null && type.BaseType != null && type.BaseType.ToString() == typeof(TaskBase).ToString())
+                                            libraries[type.ToString()] = module.ToString();
                                     }
                                 }
                             }
@@ -101,9 +112,9 @@ namespace Autorun
             }
             else
             {
-                Assembly library = Assembly.LoadFrom(fileName);
                 try
                 {
+                    Assembly library = Assembly.LoadFrom(fileName);
                     object instance = library.CreateInstance(className);
                     task = (TaskBase)instance;
                     if (task == null)

@@ -251,12 +251,6 @@ namespace Autorun
 		/// <returns>The formatted execution report</returns>
 		internal string GetTaskReport(TaskContext context)
 		{
-			// bookmark feedback
-			AddEntry(context,
-				(context.ExitCode==int.MinValue ? SeverityLevels.Error : SeverityLevels.Verbose),
-				string.Format("Task #{0} stopped with exit code {1}",context.Key,context.ExitCode),
-				context.Error);
-
 			// build a new string...
 			StringBuilder taskReport=new StringBuilder();
 

@@ -131,8 +131,8 @@ namespace Autorun
 					results[(int)Counters.ProcessorAverage, n] = j / (n + 1);
 				}
 				// This second pass overwrites the running average from the first pass with one
-				// taken from the oldest point forward, seeded at 50.
-				j = 50;
+				// taken from the oldest point forward.
+				j = 0;
 				for (int n = 479; n > -1; n--)
 				{
 					j += results[(int)Counters.ProcessorUsage, n];
@@ -178,13 +178,13 @@ namespace Autorun
 					(int)myCPUCounter.NextValue() / processorCount;
 			}
 
-			// When ticks are skipped, the missed slots are filled by adding the difference between
-			// the new sample and the last one to each slot in turn. Across midnight the offset
-			// goes back to the start of the day and no gap is filled.
-			if (lastOffset + 1 != currentMinuteOffset)
+			// When ticks are skipped, the missed slots are filled by adding an equal share of the
+			// difference between the new sample and the last one to each slot in turn. Across
+			// midnight the offset goes back to the start of the day and no gap is filled.
+			if (lastOffset + 1 < currentMinuteOffset)
 			{
-				int delta = rawData[(int)Counters.ProcessorUsage, currentMinuteOffset] -
-					rawData[(int)Counters.ProcessorUsage, lastOffset];
+				int delta = (rawData[(int)Counters.ProcessorUsage, currentMinuteOffset] -
+					rawData[(int)Counters.ProcessorUsage, lastOffset]) / (currentMinuteOffset - lastOffset);
 
 				lastOffset++;
 				while (lastOffset < currentMinuteOffset)

@@ -274,10 +274,10 @@ namespace Autorun
 
 			// preprare shutdown plan:
 			// call stop for each task to wait
-			lock(sysRunningTasks)
+			lock(this)
 			{
-				// This locks sysRunningTasks, while every other access locks this, so the two
-				// locks do not exclude each other.
+				// The same lock as every other access, so a task that ends now is not removed
+				// while the list is walked.
 				foreach(TaskContext context in sysRunningTasks.Values)
 				{
 					if(context!=null)
@@ -295,6 +295,10 @@ namespace Autorun
 
 				// dispatch task
 				context.LoadTask();
+
+				// a task that failed to load is already logged; the next one goes on
+				if(context.Task==null)
+					continue;
 
 				// prepare interthread communication
 				context.Task.OnStart+=new StartEventHandler(this.Task_OnStart);

@@ -44,11 +44,11 @@ namespace Autorun
 
         public static string SqlStringOp(object value)
         {
-            return SqlStringOp(value.ToString(), " IS ");
+            return SqlStringOp(value, " IS ");
         }
         public static string SqlStringOp(object value, string nullOperator)
         {
-            return SqlString(value.ToString(), nullOperator);
+            return SqlString(Convert.ToString(value), nullOperator);
         }
 
         public static string SqlBool(bool value)

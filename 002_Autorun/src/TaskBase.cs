@@ -165,6 +165,11 @@ namespace Autorun
 			// demarre la l'execution de la tache
 			this.sysStopSignal = false;
 			
+			// un thread termine ne redemarre pas: une nouvelle execution prend un nouveau thread
+			if (this.sysStatus != TaskStatuses.NotStarted)
+			{
+				this.sysThread = new System.Threading.Thread(new System.Threading.ThreadStart(DoTask));
+			}
 			this.sysThread.Start();
 		}
 
@@ -236,8 +241,9 @@ namespace Autorun
 				}
 				this.sysStatus = TaskStatuses.Finished;
 			}
-			catch (Exception ex)
+			catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
 			{
+				// l'arret force par Stop a deja change le status et appele l'evenement stop
 				// change le status
 				this.sysStatus = TaskStatuses.Cancelled;
 

@@ -103,7 +103,7 @@ namespace Autorun
                 foreach (System.Collections.DictionaryEntry parameter in parameters)
                 {
                     // controle que le parametre est present dans le dictionaire des parametres de l'heritier
-                    if (this._parameters.ContainsKey(parameter.Key.ToString()))
+                    if (this.Parameters.ContainsKey(parameter.Key.ToString()))
                     {
                         this._parameters[parameter.Key.ToString()] = parameter.Value.ToString();
                     }

@@ -47,8 +47,10 @@ namespace Samples
         /// </summary>
         protected override void PreProcess()
         {
-            // This blocks PreProcess until the dialog is closed, so an unattended run waits here.
-            System.Windows.Forms.MessageBox.Show("Test");
+            // The box blocks PreProcess until it is closed, so only an interactive session shows
+            // it; an unattended run, as in the service, goes on without it.
+            if (Environment.UserInteractive)
+                System.Windows.Forms.MessageBox.Show("Test");
             // MailAddress throws FormatException here if From or To is not a valid address, so a
             // bad parameter stops the task before Process runs.
             mailFrom = new MailAddress(Parameters[FROM]);
@@ -69,10 +71,12 @@ namespace Samples
         {
             // A new client per call keeps concurrent Process calls from sharing one SmtpClient
             // instance.
-            SmtpClient smtpClient = new SmtpClient(mailServer.ToString(), mailPort);
-            // Send blocks until the server accepts the message and throws on failure, so the
-            // Notify below runs only after a successful send.
-            smtpClient.Send(mailFrom.ToString(), mailTo.ToString(), mailSubject, mailBody);
+            using (SmtpClient smtpClient = new SmtpClient(mailServer.ToString(), mailPort))
+            {
+                // Send blocks until the server accepts the message and throws on failure, so the
+                // Notify below runs only after a successful send.
+                smtpClient.Send(mailFrom.ToString(), mailTo.ToString(), mailSubject, mailBody);
+            }
 
             Notify(SeverityLevels.Info, "Process() terminated");
         }

@@ -82,6 +82,8 @@ namespace Samples
 			myProcess = System.Diagnostics.Process.Start(processInfo);
 			// The task blocks until the child exits; its exit code is not read.
 			myProcess.WaitForExit();
+			myProcess.Dispose();
+			password.Dispose();
 		}
 
 
