@@ -225,6 +225,10 @@ namespace Autorun.Tests
             item = server.Scheduler.GetScheduleInformation(on);
             Assert.Equal(ScheduleRunOnDayOccurences.Second, item.RunOnDayOccurences);
             Assert.Equal(ScheduleWeekDays.Tuesday, item.RunOnWeekDays);
+            // one with no day selects nothing in the combos, and saves as it was
+            dialog = OpenSchedule(server.Scheduler.Add(task.Id, ScheduleTypes.Monthly, DateTime.Today, DateTime.Today, DateTime.MaxValue, DateTime.MaxValue, TimeSpan.Zero, 0, ScheduleMonths.Jan, 0, 0));
+            Control<Button>(dialog, "btOK").PerformClick();
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
         }
 
         [Fact]

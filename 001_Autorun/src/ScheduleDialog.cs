@@ -370,9 +370,10 @@ namespace Autorun
                         return;
                     }
                 }
-                else
+                else if (cbOnRecurrence.SelectedIndex != -1 && cbOnWeekDay.SelectedIndex != -1)
                 {
-                    // The combos hold the enum names as strings.
+                    // The combos hold the enum names as strings. A stored None is not in them, so
+                    // nothing is selected and None is kept.
                     recurrences = (ScheduleRunOnDayOccurences)Enum.Parse(typeof(ScheduleRunOnDayOccurences), cbOnRecurrence.SelectedValue.ToString());
                     weekDays = (ScheduleWeekDays)Enum.Parse(typeof(ScheduleWeekDays), cbOnWeekDay.SelectedValue.ToString());
                 }
