@@ -60,6 +60,10 @@ namespace Autorun.Tests
             parameters["DebugString"] = "second edit";
             TaskConfigurationCollection.Instance.GetTaskInformation(task.Id).Update(parameters);
             Assert.Equal("second edit", TaskConfigurationCollection.Instance.GetTaskInformation(task.Id).Parameters["DebugString"]);
+            // a task whose library is gone verifies with its settings untouched
+            Servers.Sql("UPDATE tblTask SET tskPath='/no/such/library.dll' WHERE tskId=" + task.Id);
+            TaskConfigurationCollection.Instance.Verify(task.Id);
+            Assert.Equal("second edit", TaskConfigurationCollection.Instance.GetTaskInformation(task.Id).Parameters["DebugString"]);
             // a missing value is looked up as NULL
             Assert.Equal(" IS  NULL", SqlConvert.SqlStringOp((object)null));
 

@@ -100,6 +100,8 @@ namespace Autorun
 			TaskBase taskBase =
 				ServerManagement.Instance.FileAccess.LoadTask(rc.Path, rc.AssemblyName,
 				rc.ClassName);
+			if (taskBase == null)
+				return;
 
 			query = string.Format("UPDATE tblConfig SET cfgDirty=1 WHERE fktskId={0}",
 					rc.Id);
