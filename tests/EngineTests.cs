@@ -114,7 +114,8 @@ namespace Autorun.Tests
             try
             {
                 ScheduleManagement.Instance.PlanTask(shell);
-                Servers.WaitUntil(() => ServiceManagement.Instance.RunningTaskCount == 1);
+                // a stop that comes before Process ends the task well instead
+                Servers.WaitUntil(() => ServiceManagement.Instance.RunningTaskCount == 1 && ServiceManagement.Instance.RunningTasks.Values[0].Task.Status == TaskStatuses.Process);
 
                 ServiceManagement.Instance.KillTask(ServiceManagement.Instance.RunningTasks.Keys[0]);
                 Servers.WaitForLog("stopped with exit code -2147483648");

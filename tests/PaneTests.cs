@@ -294,7 +294,7 @@ namespace Autorun.Tests
             {
                 ServerDashboard dashboard = Show<ServerDashboard>();
                 ScheduleManagement.Instance.PlanTask(shell);
-                Servers.WaitUntil(() => ServiceManagement.Instance.RunningTaskCount == 1);
+                Servers.WaitUntil(() => ServiceManagement.Instance.RunningTaskCount == 1 && ServiceManagement.Instance.RunningTasks.Values[0].Task.Status == TaskStatuses.Process);
                 ContextMenuStrip menu = dashboard.ContextMenuStrip;
                 menu.Items["mnuRefresh"].PerformClick();
                 Assert.Equal("1/5", Control<Label>(dashboard, "lblRunningCount").Text);
