@@ -27,7 +27,7 @@ namespace Autorun
             _threadPoolSize = int.Parse(GetSetting(THREAD_POOL_SIZE, 5));
             _sleepTime = int.Parse(GetSetting(SLEEP_TIME, 1));
             _processStartupTasks = bool.Parse(GetSetting(PROCESS_STARTUP_TASKS, true));
-            _processShutdownTasks = bool.Parse(GetSetting(PROCESS_SHUTDOW_TASKS, true));
+            _processShutdownTasks = bool.Parse(GetSetting(PROCESS_SHUTDOWN_TASKS, true));
             _processPassedTasks = bool.Parse(GetSetting(PROCESS_PASSED_TASKS, true));
             _smtpServer = GetSetting(SMTP_SERVER, "127.0.0.1");
             _smtpPort = int.Parse(GetSetting(SMTP_PORT, 25));
@@ -57,7 +57,7 @@ namespace Autorun
         private const string PROCESS_STARTUP_TASKS = "ProcessStartupTasks";
         private bool _processStartupTasks;
 
-        private const string PROCESS_SHUTDOW_TASKS = "ProcessShutdownTasks";
+        private const string PROCESS_SHUTDOWN_TASKS = "ProcessShutdownTasks";
         private bool _processShutdownTasks;
 
         private const string SMTP_SERVER = "SmtpServer";
@@ -196,7 +196,7 @@ namespace Autorun
                 if (_processShutdownTasks != value)
                 {
                     _processShutdownTasks = value;
-                    SaveSetting(PROCESS_SHUTDOW_TASKS, _processShutdownTasks);
+                    SaveSetting(PROCESS_SHUTDOWN_TASKS, _processShutdownTasks);
                 }
             }
         }

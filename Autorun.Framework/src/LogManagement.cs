@@ -132,18 +132,18 @@ namespace Autorun
 			StringBuilder taskReport=new StringBuilder();
 
 			// print task caption
-			int prnt;
+			int previousTaskId;
 
-			// calculate previous comtext
+			// calculate previous context
 			if(context.PreviousContext==null)
 			{
 				// 0 means the task was started by a schedule; otherwise the FROM column shows the
 				// id of the task that chained it.
-				prnt=0;
+				previousTaskId=0;
 			}
 			else
 			{
-				prnt=context.PreviousContext.TaskId;
+				previousTaskId=context.PreviousContext.TaskId;
 			}
 
 			// print
@@ -152,19 +152,17 @@ namespace Autorun
 			// leaves them out.
 			if(!forDailyReport)
 			{
-				taskReport.AppendFormat("\n║  TASK #  ║ {0} ║ CONTEXT KEY                                           ║",(prnt==0 ? "SCHED. #" : "PREV. # "));
+				taskReport.AppendFormat("\n║  TASK #  ║ {0} ║ CONTEXT KEY                                           ║",(previousTaskId==0 ? "SCHED. #" : "PREV. # "));
 				taskReport.AppendFormat("\n╠══════════╬══════════╬════════════════════════════════════════════╦══════════╣");
 				taskReport.AppendFormat("\n║   FROM   ║    TO    ║ TASK                                       ║ RET.CODE ║");
 				taskReport.AppendFormat("\n╠══════════╬══════════╬════════════════════════════════════════════╩══════════╣");
 			}
-			// Key is padded to 55 to fill the context-key column; the fourth argument has no
-			// placeholder and does not appear.
+			// Key is padded to 55 to fill the context-key column.
 			taskReport.AppendFormat(
 				"\n║ {0:D8} ║ {1:D8} ║{2}║",
 				context.TaskId,
-				(prnt==0 ? context.ScheduleId : prnt),
-				context.Key.PadRight(55),
-				prnt);
+				(previousTaskId==0 ? context.ScheduleId : previousTaskId),
+				context.Key.PadRight(55));
 			taskReport.AppendFormat("\n╠══════════╬══════════╬════════════════════════════════════════════╦══════════╣");
 			taskReport.AppendFormat(
 				"\n║ {0} ║ {1} ║ {2} ║ {3:X8} ║",
@@ -218,7 +216,7 @@ namespace Autorun
 
 				// The loop follows PreviousContext back to the first task, so the mail covers the
 				// whole chain, newest task first.
-				for(TaskContext loop=context;loop!=null;loop=((loop.PreviousContext==null) ? null : loop.PreviousContext))
+				for(TaskContext loop=context;loop!=null;loop=loop.PreviousContext)
 				{
 					messageText.AppendLine(GetTaskReport(loop));
 				}
@@ -412,7 +410,7 @@ namespace Autorun
 				// The subject uses today's date at the moment of sending.
 				string emailSubject=string.Format(
 					"Autorun - Daily report for {0}",
-					DateTime.Now.AddDays(00).ToString("dd/MM/yyyy"));
+					DateTime.Now.ToString("dd/MM/yyyy"));
 
 				// build client
 				SmtpClient client=new SmtpClient(ConfigurationManagement.Instance.SmtpServer,ConfigurationManagement.Instance.SmtpPort);

@@ -168,33 +168,33 @@ namespace Autorun
 
 		private void CollectData(object state)
 		{
-			int currentMinuteOffset = (int)DateTime.Now.TimeOfDay.TotalSeconds;
+			int currentOffset = (int)DateTime.Now.TimeOfDay.TotalSeconds;
 
 			if (myCPUCounter != null)
 			{
 				// The counter counts all cores, so it is divided by the core count to give 0 to
 				// 100 percent.
-				rawData[(int)Counters.ProcessorUsage, currentMinuteOffset] =
+				rawData[(int)Counters.ProcessorUsage, currentOffset] =
 					(int)myCPUCounter.NextValue() / processorCount;
 			}
 
 			// When ticks are skipped, the missed slots are filled by adding an equal share of the
 			// difference between the new sample and the last one to each slot in turn. Across
 			// midnight the offset goes back to the start of the day and no gap is filled.
-			if (lastOffset + 1 < currentMinuteOffset)
+			if (lastOffset + 1 < currentOffset)
 			{
-				int delta = (rawData[(int)Counters.ProcessorUsage, currentMinuteOffset] -
-					rawData[(int)Counters.ProcessorUsage, lastOffset]) / (currentMinuteOffset - lastOffset);
+				int delta = (rawData[(int)Counters.ProcessorUsage, currentOffset] -
+					rawData[(int)Counters.ProcessorUsage, lastOffset]) / (currentOffset - lastOffset);
 
 				lastOffset++;
-				while (lastOffset < currentMinuteOffset)
+				while (lastOffset < currentOffset)
 				{
 					rawData[(int)Counters.ProcessorUsage, lastOffset] =
 						rawData[(int)Counters.ProcessorUsage, lastOffset - 1] + delta;
 					lastOffset++;
 				}
 			}
-			lastOffset = currentMinuteOffset;
+			lastOffset = currentOffset;
 		}
 
 		#endregion

@@ -59,7 +59,7 @@ namespace Autorun
         /// <summary>
         /// Property to access items of 'sysWaitingTasks'. Only accessible within the same
         /// namespace. This Property is created to let other classes
-        /// (such as AutorunRemoting) access ONLY 'TaskContext'
+        /// (such as ServiceManagement) access ONLY 'TaskContext'
         /// information, leaving the sorting responsability to the relevant methods of this class.
         /// </summary>
         internal SortedList<string, TaskContext> WaitingTasks
@@ -131,7 +131,7 @@ namespace Autorun
                 lock (this)
                 {
                     if (sysWaitingTasks.Count == 0)
-                        return new DateTime(DateTime.MaxValue.Ticks);
+                        return DateTime.MaxValue;
                     return sysWaitingTasks.Values[0].PlannedOn;
                 }
             }
@@ -176,7 +176,7 @@ namespace Autorun
             return int.Parse(id.ToString());
         }
         /// <summary>
-        /// Deletes a schedule item in database (REQ-MAN-376, REQ-MAN-375).
+        /// Deletes a schedule item in database.
         /// </summary>
         /// <param name="scheduleId">The id of the schedule to remove.</param>
         public void Delete(int scheduleId)
@@ -214,9 +214,7 @@ namespace Autorun
             // hebdo frequency
             ScheduleWeekDays state;
 
-            int thisYear = DateTime.Now.Year;
-            DateTime thisMonth = DateTime.Now;
-            DateTime firstDayOfMonth = new DateTime(thisYear, thisMonth.Month, 1);
+            DateTime firstDayOfMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
             endOfTheMonth = firstDayOfMonth.AddMonths(1).AddDays(-1);
             lastDayOfTheMonth = (endOfTheMonth.Day == DateTime.Now.Day);
 

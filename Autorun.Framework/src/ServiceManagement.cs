@@ -74,16 +74,16 @@ namespace Autorun
 			get
 			{
 				// build a copy of the list
-                SortedList<string,TaskContext> trr=new SortedList<string,TaskContext>();
+                SortedList<string,TaskContext> copy=new SortedList<string,TaskContext>();
 
 				lock(this)
 				{
 					// walk
 					foreach(TaskContext item in sysRunningTasks.Values)
 					{
-						trr.Add(item.Key,item);
+						copy.Add(item.Key,item);
 					}
-					return trr; // success
+					return copy; // success
 				}
 			}
 		}
@@ -224,13 +224,13 @@ namespace Autorun
 					while(!sysStopSignal && ScheduleManagement.Instance.WaitingTasks.Count!=0 && sysRunningTasks.Count<ConfigurationManagement.Instance.ThreadPoolSize)
 					{
 						// look up next task in plan
-						TaskContext context=(ScheduleManagement.Instance.WaitingTasks.Values[0]);
+						TaskContext context=ScheduleManagement.Instance.WaitingTasks.Values[0];
 
 						// get planned time
-						DateTime timeNow=context.PlannedOn;
+						DateTime plannedOn=context.PlannedOn;
 
 						// compare
-						if(timeNow.CompareTo(DateTime.Now)==-1)
+						if(plannedOn.CompareTo(DateTime.Now)==-1)
 						{
 							// yep, run it!!
 							ScheduleManagement.Instance.WaitingTasks.RemoveAt(0);
@@ -344,7 +344,7 @@ namespace Autorun
 
 			// log
 			LogManagement.Instance.AddEntry(
-				((TaskBase)sender).Context,
+				context,
 				e.Severity,
 				e.Message,
 				null);

@@ -17,7 +17,7 @@ namespace Autorun
             {
                 return "NULL";
             }
-            return "'" + value.Replace("'", "''") + "'"; ;
+            return "'" + value.Replace("'", "''") + "'";
         }
 
         public static string SqlString(object value)
@@ -26,7 +26,7 @@ namespace Autorun
             {
                 return "NULL";
             }
-            return "'" + value.ToString().Replace("'", "''") + "'"; ;
+            return "'" + value.ToString().Replace("'", "''") + "'";
         }
 
         public static string SqlStringOp(string value)
@@ -39,7 +39,7 @@ namespace Autorun
             {
                 return string.Format("{0} NULL", nullOperator);
             }
-            return string.Format("='{0}'", value.Replace("'", "''")); ;
+            return string.Format("='{0}'", value.Replace("'", "''"));
         }
 
         public static string SqlStringOp(object value)

@@ -310,16 +310,16 @@ namespace Autorun
 				(assemblyPath != null && assemblyPath.Length > 0) ? string.Format(" AND tskPath={0}", SqlConvert.SqlString(assemblyPath)): null);
 
 			// execute la query
-			DataTable wTable = this.ExecuteDataTable(strSql);
+			DataTable table = this.ExecuteDataTable(strSql);
 
 			// controle le resultat
-			switch (wTable.Rows.Count)
+			switch (table.Rows.Count)
 			{
 				case 0:
 					throw new Exception(string.Format("Task not found (filename: \"{0}\", assembly name: \"{1}\", class name: \"{2}\")", 
 						assemblyPath, assemblyName, className));
 				case 1:
-					_context.NextTaskId = (int) wTable.Rows[0]["tskId"];
+					_context.NextTaskId = (int) table.Rows[0]["tskId"];
 					this._context.ChainedParameters = chainedParameters;
 					break;
 				default:

@@ -91,42 +91,42 @@ namespace Autorun
 		}
 
 		// Verify task
-		private void Verify(TaskConfigurationItem rc)
+		private void Verify(TaskConfigurationItem taskConfigurationItem)
 		{
 			string query;
 			int n;
 			// Loading happens before any update, so a task that fails to load leaves its settings
 			// untouched.
 			TaskBase taskBase =
-				ServerManagement.Instance.FileAccess.LoadTask(rc.Path, rc.AssemblyName,
-				rc.ClassName);
+				ServerManagement.Instance.FileAccess.LoadTask(taskConfigurationItem.Path, taskConfigurationItem.AssemblyName,
+				taskConfigurationItem.ClassName);
 			if (taskBase == null)
 				return;
 
 			query = string.Format("UPDATE tblConfig SET cfgDirty=1 WHERE fktskId={0}",
-					rc.Id);
+					taskConfigurationItem.Id);
 			ExecuteNonQuery(query);
 
 			foreach (DictionaryEntry entry in taskBase.Parameters)
 			{
 				query = string.Format("SELECT COUNT(*) FROM tblConfig WHERE fktskId={0} AND cfgKey={1}",
-					rc.Id, SqlConvert.SqlString(entry.Key));
+					taskConfigurationItem.Id, SqlConvert.SqlString(entry.Key));
 				n = (int)ExecuteScalar(query);
 				if (n == 0)
 				{
 					query = string.Format("INSERT INTO tblConfig(fktskId, cfgKey, cfgValue) VALUES ({0}, {1}, {2})",
-						rc.Id, SqlConvert.SqlString(entry.Key), SqlConvert.SqlString(entry.Value));
+						taskConfigurationItem.Id, SqlConvert.SqlString(entry.Key), SqlConvert.SqlString(entry.Value));
 				}
 				else
 				{
 					query = string.Format("UPDATE tblConfig SET cfgDirty=0 WHERE fktskId={0} AND cfgKey={1}",
-						rc.Id, SqlConvert.SqlString(entry.Key));
+						taskConfigurationItem.Id, SqlConvert.SqlString(entry.Key));
 				}
 				ExecuteNonQuery(query);
 			}
 
 			query = string.Format("DELETE FROM tblConfig WHERE fktskId={0} AND cfgDirty=1",
-				rc.Id);
+				taskConfigurationItem.Id);
 			ExecuteNonQuery(query);
 		}
 

@@ -76,7 +76,6 @@ namespace Autorun
         public void Update(StringDictionary parameters) 
         {
             string sql;
-			object tmpRes;
             
 			// Dans le cas ajout, cree la ligne de tache dans la base
             if (Id == 0)
@@ -85,8 +84,7 @@ namespace Autorun
 					SqlConvert.SqlString(Caption), SqlConvert.SqlString(Path), SqlConvert.SqlString(AssemblyName), SqlConvert.SqlString(ClassName));
 
 				// execute la sql query
-				tmpRes = this.ExecuteScalar(sql);
-				_tskId = int.Parse(tmpRes.ToString());
+				_tskId = int.Parse(this.ExecuteScalar(sql).ToString());
             }
             else
 			{
