@@ -71,7 +71,7 @@ namespace Samples
         {
             // A new client per call keeps concurrent Process calls from sharing one SmtpClient
             // instance.
-            using (SmtpClient smtpClient = new SmtpClient(mailServer.ToString(), mailPort))
+            using (SmtpClient smtpClient = new SmtpClient(mailServer, mailPort))
             {
                 // Send blocks until the server accepts the message and throws on failure, so the
                 // Notify below runs only after a successful send.
