@@ -80,13 +80,13 @@ namespace Autorun
             // Store the Proxy
             _proxy = proxy;
 
-            // Get the drivers on the target computer
+            // Get the drives on the target computer
             string[] list = _proxy.FileAccess.GetDrives();
 
             // Create a DataTable
-            System.Data.DataTable _myTable = new System.Data.DataTable();
-            _myTable.Columns.Add("ValueMember");
-            _myTable.Columns.Add("DisplayMember");
+            System.Data.DataTable table = new System.Data.DataTable();
+            table.Columns.Add("ValueMember");
+            table.Columns.Add("DisplayMember");
 
             // Populate the table
             foreach (var name in list)
@@ -95,15 +95,15 @@ namespace Autorun
                 // Drives that are not ready are skipped, since their volume label cannot be read.
                 // An unlabeled fixed drive shows as "C:\ - (Fixed)".
                 if (item.IsReady)
-                    _myTable.Rows.Add(item.Name, string.Format("{0} - {1}", item.Name, (item.VolumeLabel != null && item.VolumeLabel.Length > 0) ? item.VolumeLabel : "(" + item.DriveType.ToString() + ")"));
+                    table.Rows.Add(item.Name, string.Format("{0} - {1}", item.Name, (item.VolumeLabel != null && item.VolumeLabel.Length > 0) ? item.VolumeLabel : "(" + item.DriveType.ToString() + ")"));
             }
 
-            // Set the drivers
+            // Set the drives
             cbDrive.DisplayMember = "DisplayMember";
             // The members are set before DataSource. Binding selects the first drive, which raises
             // SelectedIndexChanged and loads its folders, so _proxy has to be stored first.
             cbDrive.ValueMember = "ValueMember";
-            cbDrive.DataSource = _myTable;
+            cbDrive.DataSource = table;
 
             this.Cursor = Cursors.Default;
         }

@@ -55,8 +55,8 @@ namespace Autorun
     private void InitializeComponent()
     {
       this.components = new Container();
-      ListViewGroup listViewGroup = new ListViewGroup(ICO_ERROR, HorizontalAlignment.Left);
-      ListViewGroup listViewGroup2 = new ListViewGroup(ICO_WARNING, HorizontalAlignment.Left);
+      ListViewGroup listViewGroup = new ListViewGroup("Error", HorizontalAlignment.Left);
+      ListViewGroup listViewGroup2 = new ListViewGroup("Warning", HorizontalAlignment.Left);
       ListViewGroup listViewGroup3 = new ListViewGroup("Information", HorizontalAlignment.Left);
       ListViewGroup listViewGroup4 = new ListViewGroup("Verbose", HorizontalAlignment.Left);
       this.myList = new ListView();
@@ -96,9 +96,9 @@ namespace Autorun
 			});
       this.myList.Dock = DockStyle.Fill;
       this.myList.FullRowSelect = true;
-      listViewGroup.Header = ICO_ERROR;
+      listViewGroup.Header = "Error";
       listViewGroup.Name = "grpError";
-      listViewGroup2.Header = ICO_WARNING;
+      listViewGroup2.Header = "Warning";
       listViewGroup2.Name = "grpWarning";
       listViewGroup3.Header = "Information";
       listViewGroup3.Name = "grpInformation";
@@ -279,16 +279,16 @@ namespace Autorun
           // throws. Verbose and unknown codes get no icon.
           switch ((byte)row["logSeverity"])
           {
-            case 0:
+            case (byte)SeverityLevels.Verbose:
               image = null;
               break;
-            case 1:
+            case (byte)SeverityLevels.Info:
               image = ICO_INFO;
               break;
-            case 2:
+            case (byte)SeverityLevels.Warning:
               image = ICO_WARNING;
               break;
-            case 4:
+            case (byte)SeverityLevels.Error:
               image = ICO_ERROR;
               break;
             default:
@@ -311,16 +311,16 @@ namespace Autorun
 
           switch ((int)si.Tag)
           {
-            case 0:
+            case (int)SeverityLevels.Verbose:
               li.Group = myList.Groups["grpVerbose"];
               break;
-            case 1:
+            case (int)SeverityLevels.Info:
               li.Group = myList.Groups["grpInformation"];
               break;
-            case 2:
+            case (int)SeverityLevels.Warning:
               li.Group = myList.Groups["grpWarning"];
               break;
-            case 4:
+            case (int)SeverityLevels.Error:
               li.Group = myList.Groups["grpError"];
               break;
             default:
@@ -351,23 +351,23 @@ namespace Autorun
     {
       Color highlightColor = Color.Thistle;
       Color normalColor = myList.BackColor;
-      string requestK;
+      string contextKey;
 
       // SubItems[3] is the Context # column. Rows sharing the selected row's key are highlighted.
       // With no selection or no key, a placeholder key is used so rows go back to the normal
       // colour.
       if (myList.SelectedItems.Count == 0 || myList.SelectedItems[0].SubItems[3].Text == "")
       {
-        requestK = "zzz";
+        contextKey = "zzz";
       }
       else
       {
-        requestK = myList.SelectedItems[0].SubItems[3].Text;
+        contextKey = myList.SelectedItems[0].SubItems[3].Text;
       }
 
       foreach (ListViewItem i in myList.Items)
       {
-        if (i.SubItems[3].Text == requestK)
+        if (i.SubItems[3].Text == contextKey)
         {
           i.BackColor = highlightColor;
         }

@@ -67,7 +67,7 @@ namespace Autorun
             myTree.SelectedNode = myTree.HitTest(e.X, e.Y).Node;
         }
 
-           private void myPopup_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        private void myPopup_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if (myTree.SelectedNode == null)
             {

@@ -187,8 +187,7 @@ namespace Autorun
             lblShutdownCount.Text = string.Format("{0}/{1}", pbShutdown.Value, pbShutdown.Maximum);
 
             // Show the next task
-            if (_proxy.Scheduler.NextTask != null)
-                txtTask.Text = _proxy.Scheduler.NextTask.ToString("HH:mm");
+            txtTask.Text = _proxy.Scheduler.NextTask.ToString("HH:mm");
 
             // Keep the monitor updated
             Refresh();
@@ -257,9 +256,9 @@ namespace Autorun
                 if (MessageBox.Show("Do you really want to kill this task?", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     // Only the first selected task is killed.
-                    string guid = myTasks.SelectedItems[0].Tag.ToString();
+                    string key = myTasks.SelectedItems[0].Tag.ToString();
 
-                    _proxy.Service.KillTask(guid);
+                    _proxy.Service.KillTask(key);
                 }
             }
 

@@ -178,7 +178,6 @@ namespace Autorun
         }
         MessageBox.Show("Test");
         MessageBox.Show(source.ToString());
-        results = null;
         obj = null;
       }
       else
@@ -238,20 +237,20 @@ namespace Autorun
         _item.Caption = txtCaption.Text;
       
         // Code to get parameters for _item
-        StringDictionary _properties = (StringDictionary)myProperties.SelectedObject;
+        StringDictionary properties = (StringDictionary)myProperties.SelectedObject;
         // StringDictionary keeps keys in lower case, so parameter names reach Update lower-cased.
         // For example, Path arrives as path. Without a facade (see BuildParametersFacade) none
         // reach it, and Update keeps the stored parameters.
-        StringDictionary _parameters = new StringDictionary();
-        if (_properties != null)
+        StringDictionary parameters = new StringDictionary();
+        if (properties != null)
         {
-          foreach (System.Collections.DictionaryEntry item in _properties)
+          foreach (System.Collections.DictionaryEntry item in properties)
           {
-            _parameters.Add(item.Key.ToString(), item.Value.ToString());
+            parameters.Add(item.Key.ToString(), item.Value.ToString());
           }
         }
 
-        _item.Update(_parameters);
+        _item.Update(parameters);
         DialogResult = DialogResult.OK;
       }
     }
